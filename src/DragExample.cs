@@ -40,7 +40,7 @@ public class DragExample : MonoBehaviour
                 x += (speedY * Time.deltaTime);
                 break;
         }
-        // Only y is clamped; x can grow without limit.
+        x = Mathf.Clamp(x, minX, maxX);
         y = Mathf.Clamp(y, minY, maxY);
     }
 }

@@ -149,7 +149,7 @@ public class Level1 : MonoBehaviour {
         // 125.3 s shows as "02:05". Both parts are already strings, so the format specifiers do
         // not change them.
         string minutes = Mathf.Floor(timer / 60).ToString("00");
-        string seconds = (timer % 60).ToString("00");
+        string seconds = Mathf.Floor(timer % 60).ToString("00");
 
         txtTimer.text = string.Format("{0:0}:{1:00}", minutes, seconds);
     }

@@ -262,14 +262,14 @@ public class Level2 : MonoBehaviour
         }
     }
     /// <summary>
-    /// Elapsed time shown as mm:ss, for example 75.4 s gives "01:15". The seconds value is rounded
-    /// by ToString, so 59.6 s shows as "00:60".
+    /// Elapsed time shown as mm:ss, for example 75.4 s gives "01:15". The seconds value is floored,
+    /// so 59.6 s shows as "00:59".
     /// </summary>
     public void TimeCounter()
     {
         timer += Time.deltaTime;
         string minutes = (Mathf.Floor(timer / 60)).ToString("00");
-        string seconds = (timer % 60).ToString("00");
+        string seconds = Mathf.Floor(timer % 60).ToString("00");
         txtTimer.text = string.Format("{0:0}:{1:00}", minutes, seconds);
     }
     public void MissionCompleted()

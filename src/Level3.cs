@@ -199,7 +199,7 @@ public class Level3 : MonoBehaviour
     {
         timer += Time.deltaTime;
         string minutes = (Mathf.Floor(timer / 60)).ToString("00");
-        string seconds = (timer % 60).ToString("00");
+        string seconds = Mathf.Floor(timer % 60).ToString("00");
         txtTimer.text = string.Format("{0:0}:{1:00}", minutes, seconds);
     }
     public void MissionCompleted()

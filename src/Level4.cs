@@ -312,12 +312,13 @@ public class Level4 : MonoBehaviour {
     }
 
     /// <summary>
-    /// Only the listeners are disabled and the game frozen; no failure panel is shown here.
+    /// The listeners are disabled, the failure panel shown and the game frozen.
     /// </summary>
     public void Missionfailed() {
 
         mainAudioSourcePlayer.GetComponent<AudioListener>().enabled = false;
         mainAudioSourceCar.GetComponent<AudioListener>().enabled = false;
+        MissionFailed.GetComponent<Animator>().SetTrigger("PauseFarword");
         StartCoroutine(MissionCompleteTime());
     }
 

@@ -309,8 +309,7 @@ public class Level5 : MonoBehaviour {
 
         mainAudioSourcePlayer.GetComponent<AudioListener>().enabled = false;
         mainAudioSourceCar.GetComponent<AudioListener>().enabled = false;
-        // This uses the objective message animator, not missionFailed.
-        messageObjectiveComplete.GetComponent<Animator>().SetTrigger("PauseFarword");
+        missionFailed.GetComponent<Animator>().SetTrigger("PauseFarword");
         StartCoroutine(MissionCompleteTime());
     }
 
@@ -318,17 +317,17 @@ public class Level5 : MonoBehaviour {
     {
         if (changeFrom)
         {
-            // changeFrom is never toggled here, so the result depends only on the value set in the
-            // Inspector.
             miniMap.GetComponent<MapCanvasController>().playerTransform = player.transform;
 
             
             isInCar = false;
+            changeFrom = false;
         }
         else
         {
             miniMap.GetComponent<MapCanvasController>().playerTransform = car.transform;
             isInCar = true;
+            changeFrom = true;
         }
     }
 

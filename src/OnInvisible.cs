@@ -23,9 +23,9 @@ public class OnInvisible : MonoBehaviour {
 
        // isVisible also counts scene-view and shadow cameras, so the result can differ between the
        // editor and a build.
-       if(rend.isVisible)
+       if(!rend.isVisible)
         {
-            // Hides the people object while the mesh is visible and shows it when it is not.
+            // Hides the people object while the mesh is not rendered and shows it when it is.
             people.gameObject.SetActive(false);
 
             print("on invisible "+gameObject.name);

@@ -50,8 +50,7 @@ public class PlayerFps : MonoBehaviour {
 	
 	/// <summary>
 	/// Inside FixedUpdate, Time.deltaTime is the fixed step, so turns run at directionSpeed degrees
-	/// per second. UP, LEFT and RIGHT fall back to IDLE after one step. DOWN keeps turning until
-	/// GetControllerMove sets another state.
+	/// per second. UP, DOWN, LEFT and RIGHT fall back to IDLE after one step.
 	/// </summary>
 	void FixedUpdate () 
 	{
@@ -66,6 +65,7 @@ public class PlayerFps : MonoBehaviour {
 		else if(playerState==PlayerState.DOWN)
 		{
 			transform.Rotate(new Vector3(directionSpeed*Time.deltaTime,0.0f,0.0f));
+			playerState = PlayerState.IDLE;
 		}
 		else if(playerState==PlayerState.UP_RIGHT)
 		{

@@ -210,11 +210,11 @@ public class Levels : MonoBehaviour {
             {
                 if (!isInCar)
                 {
-                    Arrow.LookAt(Target[3].position);
+                    Arrow.LookAt(Target[2].position);
                 }
                 else
                 {
-                    CarArrow.LookAt(Target[3].position);
+                    CarArrow.LookAt(Target[2].position);
                 }
        
             }
