@@ -43,14 +43,6 @@ public class LevelScriptTests : EngineTest
         return level;
     }
 
-    static void AssertFrozenAfterThreeSeconds()
-    {
-        Engine.Play(2.9f);
-        Assert.Equal(1, Time.timeScale);
-        Engine.Play(0.2f);
-        Assert.Equal(0, Time.timeScale);
-    }
-
     [Fact]
     public void Level1ThreeTargetsOnFootThenTheCarTargetThenCompletion()
     {

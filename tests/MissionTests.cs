@@ -90,10 +90,7 @@ public class LevelsTests : EngineTest
         Assert.Equal(1, PlayerPrefs.GetInt("adss_clear"));
         Assert.False(level.UI.activeSelf);
         Assert.True(Trigger(level.MissionComplete, "PauseFarword"));
-        Engine.Play(2.9f);
-        Assert.Equal(1, Time.timeScale);
-        Engine.Play(0.2f);
-        Assert.Equal(0, Time.timeScale);
+        AssertFrozenAfterThreeSeconds();
     }
 
     [Fact]
@@ -121,10 +118,7 @@ public class LevelsTests : EngineTest
         Assert.Equal(1, PlayerPrefs.GetInt("NEXT"));
         Assert.False(level.UI.activeSelf);
         Assert.False(player.GetComponent<MouseLook>().enabled);
-        Engine.Play(2.9f);
-        Assert.Equal(1, Time.timeScale);
-        Engine.Play(0.2f);
-        Assert.Equal(0, Time.timeScale);
+        AssertFrozenAfterThreeSeconds();
         string shown = level.txtTimer.text;
         Engine.Play(1);
         Assert.Equal(shown, level.txtTimer.text);

@@ -50,6 +50,15 @@ static class Scene
     public static bool PointsAt(Transform arrow, Transform target) =>
         (arrow.forward - (target.position - arrow.position).normalized).magnitude < 0.01f;
 
+    /// <summary>A mission's end freezes the game three seconds after it starts.</summary>
+    public static void AssertFrozenAfterThreeSeconds()
+    {
+        Engine.Play(2.9f);
+        Assert.Equal(1, Time.timeScale);
+        Engine.Play(0.2f);
+        Assert.Equal(0, Time.timeScale);
+    }
+
     public static bool Trigger(Transform t, string name) => t.GetComponent<Animator>().GetBool(name);
 
     /// <summary>The player object "Gangstar": Player, MouseLook, AutoAim, a body collider, kick and punch colliders, a gun.</summary>
@@ -88,6 +97,7 @@ static class Scene
         p.ObjectiveUI = Obj("Prompt");
         p.MuzzleFlash = Obj("Muzzle", go.transform, x, z, false);
         p.PistolBasic = Obj("Pistol", go.transform, x, z, false);
+        p.lefrArm.GetComponent<BoxCollider>().enabled = p.rightArm.GetComponent<BoxCollider>().enabled = false;
         p.IdleTime = 2; p.TurnTime = 1; p.gunSparkTime = 0.1f; p.waitForNextHit = 1; p.distanceFromPlayer = 2; p.gunShootDeley = 1;
         go.SetActive(active);
         return p;

@@ -49,7 +49,7 @@ namespace UnityEngine
 
         internal Coroutine(MonoBehaviour owner, IEnumerator routine) { this.owner = owner; this.routine = routine; }
 
-        internal bool Due => !done && Engine.frameCount >= resumeFrame && Time.time >= resumeTime;
+        internal bool Due => !done && Engine.frameCount >= resumeFrame && Time.time >= resumeTime - Engine.Epsilon;
 
         internal void Step()
         {
@@ -75,6 +75,8 @@ namespace UnityEngine
         internal static readonly List<(MonoBehaviour owner, string method, float due)> invokes = new List<(MonoBehaviour, string, float)>();
         internal static readonly List<Object> pendingDestroy = new List<Object>();
         internal static int frameCount;
+        /// <summary>Frames of float seconds do not add up exactly; a wait this close to its end is due.</summary>
+        internal const float Epsilon = 1e-4f;
 
         /// <summary>Plays one frame of deltaSeconds real time: Start, FixedUpdate, Update, the navigation agents,
         /// the coroutines and Invokes that are due, then the destroys.</summary>
@@ -92,7 +94,7 @@ namespace UnityEngine
                 agent.Move(Time.deltaTime);
             foreach (var c in coroutines.Where(c => c.Due).ToList()) c.Step();
             coroutines.RemoveAll(c => c.done);
-            foreach (var inv in invokes.Where(i => i.due <= Time.time).ToList())
+            foreach (var inv in invokes.Where(i => i.due <= Time.time + Epsilon).ToList())
             {
                 invokes.Remove(inv);
                 var m = Behaviour.Find(inv.owner.GetType(), inv.method);
