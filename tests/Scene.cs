@@ -113,6 +113,7 @@ static class Scene
         inner.AddComponent<Rigidbody>();
         inner.AddComponent<BoxCollider>();
         for (int i = 0; i < 8; i++) Obj("Part" + i, inner.transform, x, z, false);
+        Obj("Seat", body.transform, x, z, false);
         for (int i = 1; i < 8; i++) Obj("Child" + i, car.transform, x - (i == 2 ? 2 : 0), z, false);
         car.transform.GetChild(2).gameObject.SetActive(true);
         car.AddComponent<NavMeshAgent>();
