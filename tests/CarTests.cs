@@ -32,7 +32,11 @@ public class ChangeToCarTests : EngineTest
         Obj("Crowd1", change.Crowd, 0, 0, false).AddComponent<PeopleActive>();
         change.isNight = night;
         change.lights = Obj("Lights").transform;
-        Obj("Light", change.lights, 0, 0, false).AddComponent<LightActive>();
+        var light = Obj("Light", change.lights, 10, 0, false).AddComponent<LightActive>();
+        light.gangster = player.transform;
+        light.lightObject = Obj("Lamp");
+        light.distanceFromGangster = 5;
+        light.gameObject.SetActive(true);
         change.gameObject.SetActive(active);
         Engine.Frame();
     }
@@ -66,6 +70,7 @@ public class ChangeToCarTests : EngineTest
         Assert.Same(car, change.miniMap.GetComponent<bl_MiniMap>().m_Target);
         Assert.Same(car.transform, change.Crowd.GetChild(0).GetComponent<PeopleActive>().gangster);
         Assert.Same(car.transform, change.lightsArray[0].GetComponent<LightActive>().gangster);
+        Assert.True(change.lightsArray[0].GetComponent<LightActive>().lightObject.activeSelf);
         Assert.Same(car.transform, change.car[2].GetComponent<AddRemoveCarAI>().gangster);
         Assert.Null(change.car[0].GetComponent<AddRemoveCarAI>().gangster);
         Engine.Play(1.05f);
@@ -85,6 +90,8 @@ public class ChangeToCarTests : EngineTest
         Assert.Same(player.transform, objective.player);
         Assert.Same(player.gameObject, change.miniMap.GetComponent<bl_MiniMap>().m_Target);
         Assert.Same(player.transform, change.lightsArray[0].GetComponent<LightActive>().gangster);
+        Engine.Frame();
+        Assert.False(change.lightsArray[0].GetComponent<LightActive>().lightObject.activeSelf);
         Assert.False(inner.GetChild(1).gameObject.activeSelf);
     }
 

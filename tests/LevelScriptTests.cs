@@ -117,7 +117,7 @@ public class LevelScriptTests : EngineTest
         Assert.True(level.UI.activeSelf && level.PoliceAreadyThere.activeSelf);
         Assert.False(level.policeActionCamera.activeSelf);
         Assert.True(PointsAt(level.Arrow, level.Target[2]));
-        foreach (Transform officer in level.PoliceAreadyThere.transform) Object.Destroy(officer.gameObject);
+        for (int i = 0; i < 2; i++) Object.Destroy(level.PoliceAreadyThere.transform.GetChild(i).gameObject);
         Engine.Frame();
         Engine.Frame();
         Assert.Equal(Level2.LevelObjectivs.OBJECTIVE3, level.levelObjectivs);
@@ -216,7 +216,7 @@ public class LevelScriptTests : EngineTest
         Assert.True(level.policeAction.GetComponent<Animator>().GetBool("PoliceAcion"));
         Engine.Play(3);
         Assert.True(level.PoliceAreadyThere.activeSelf && level.UI.activeSelf);
-        foreach (Transform officer in level.PoliceAreadyThere.transform) Object.Destroy(officer.gameObject);
+        for (int i = 0; i < 2; i++) Object.Destroy(level.PoliceAreadyThere.transform.GetChild(i).gameObject);
         Engine.Frame();
         Engine.Frame();
         Assert.Equal(Level5.LevelObjectivs.OBJECTIVE3, level.levelObjectivs);

@@ -222,7 +222,7 @@ public class LevelsTests : EngineTest
         Engine.Frame();
         Assert.True(PointsAt(level.Arrow, level.Target[0]));
         Assert.Equal(Levels.LevelObjectivsState.EMPTY, level.levelObjectivsState);
-        foreach (Transform officer in level.PoliceThere.transform) Object.Destroy(officer.gameObject);
+        for (int i = 0; i < 2; i++) Object.Destroy(level.PoliceThere.transform.GetChild(i).gameObject);
         Engine.Frame();
         Engine.Frame();
         Assert.Equal(Levels.LevelObjectivsState.OBJECTIVE1, level.levelObjectivsState);
@@ -341,6 +341,34 @@ public class LevelsTests : EngineTest
         Assert.True(level.Laoding.activeSelf);
         Assert.Equal(1, PlayerPrefs.GetInt("NEXT"));
         Assert.Equal("NEXT", Application.loadedLevelName);
+    }
+
+    [Fact]
+    public void CctvSequenceStartedByTheCutsceneEventLeavesFirstPersonAndBringsThePolice()
+    {
+        Build(Levels.LevelState.LEVEL2, pc: true);
+        level.cctvBreakTime = 2;
+        var cam = level.mainAudioSourcePlayer.gameObject.AddComponent<MainCamera>();
+        cam.thirdPersonView = Obj("ThirdPerson", null, 0, -4).transform;
+        cam.firstPersonView = Obj("FirstPerson", null, 0, 1).transform;
+        player.SwitchToFirstPerson();
+        cam.SwitchToFirstPerson();
+        Assert.Equal(1, cam.transform.position.z);
+        level.gameObject.SendMessage("CcTvTime");
+        Assert.False(player.FpsEnable || cam.isFirstPerson || level.UI.activeSelf || level.partner1.activeSelf);
+        Assert.Equal(-4, cam.transform.position.z);
+        Assert.True(player.isCutScene);
+        Assert.Equal(180, player.transform.eulerAngles.y, 2);
+        Assert.False(player.GetComponent<MouseLook>().enabled);
+        level.CCTV.SetActive(false);
+        Engine.Play(1.05f);
+        Assert.True(level.CCTV.activeSelf && level.policeCuteScene.activeSelf);
+        Engine.Play(2);
+        Assert.False(level.CCTV.activeSelf);
+        Assert.True(level.policeAction.GetComponent<Animator>().GetBool("PoliceAcion"));
+        Engine.Play(3);
+        Assert.True(level.UI.activeSelf && level.PoliceThere.activeSelf && player.GetComponent<MouseLook>().enabled);
+        Assert.False(level.policeActionCamera.activeSelf || player.isCutScene);
     }
 
     [Fact]

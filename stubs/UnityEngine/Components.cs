@@ -24,7 +24,6 @@ namespace UnityEngine
         public void SetTrigger(int id) => parameters[id] = true;
         public void SetBool(string name, bool value) => SetBool(StringToHash(name), value);
         public void SetBool(int id, bool value) => parameters[id] = value;
-        public void SetInteger(string name, int value) => SetInteger(StringToHash(name), value);
         public void SetInteger(int id, int value) => parameters[id] = value;
         public bool GetBool(string name) => GetBool(StringToHash(name));
         public bool GetBool(int id) => parameters.TryGetValue(id, out object v) && v is bool b && b;

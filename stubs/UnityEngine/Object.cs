@@ -37,7 +37,6 @@ namespace UnityEngine
         public Transform transform { get; }
         public GameObject gameObject => this;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name)
         {
             this.name = name;
@@ -70,7 +69,7 @@ namespace UnityEngine
         internal IEnumerable<Behaviour> SubtreeBehaviours()
         {
             foreach (var c in components.ToList()) if (c is Behaviour b) yield return b;
-            foreach (Transform child in transform.children.ToList())
+            foreach (var child in transform.children.ToList())
                 foreach (var b in child.gameObject.SubtreeBehaviours()) yield return b;
         }
 
@@ -102,7 +101,7 @@ namespace UnityEngine
         {
             if (destroyed) return;
             foreach (var b in SubtreeBehaviours().Where(b => b.isActiveAndEnabled).ToList()) b.Call("OnDisable");
-            foreach (Transform child in transform.children.ToList()) child.gameObject.OnDestroyed();
+            foreach (var child in transform.children.ToList()) child.gameObject.OnDestroyed();
             foreach (var c in components) c.destroyed = true;
             transform.SetParent(null);
             destroyed = true;
@@ -130,7 +129,7 @@ namespace UnityEngine
     {
         bool isEnabled = true;
         internal bool awoken, started;
-        public bool isActiveAndEnabled => isEnabled && !destroyed && gameObject.activeInHierarchy;
+        internal bool isActiveAndEnabled => isEnabled && !destroyed && gameObject.activeInHierarchy;
 
         public bool enabled
         {

@@ -10,7 +10,7 @@ namespace UnityEngine
         public static float deltaTime { get; private set; }
         public static float smoothDeltaTime { get; private set; }
         public static float fixedTime { get; private set; }
-        public static float time { get; private set; }
+        internal static float time { get; private set; }
         public static float timeScale { get; set; } = 1;
 
         internal static void Advance(float realSeconds)

@@ -1,5 +1,4 @@
 // Stands in for the Unity engine: Transform. A child keeps its own world position when its parent moves.
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -7,7 +6,7 @@ namespace UnityEngine
 {
     public enum Space { World, Self }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal readonly List<Transform> children = new List<Transform>();
         Transform parentTransform;
@@ -27,7 +26,6 @@ namespace UnityEngine
         public Transform root => parentTransform == null ? this : parentTransform.root;
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
-        public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
 
         /// <summary>Finds a descendant by a path of names such as "a/b".</summary>
         public Transform Find(string path)
