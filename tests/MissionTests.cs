@@ -272,8 +272,7 @@ public class LevelsTests : EngineTest
         level.Missionfailed();
         level.GameOver();
         Assert.Equal(0, PlayerPrefs.GetInt("GameOver"));
-        Engine.Play(3.1f);
-        Assert.Equal(0, Time.timeScale);
+        AssertFrozenAfterThreeSeconds();
     }
 
     [Fact]
@@ -304,8 +303,7 @@ public class LevelsTests : EngineTest
         Assert.Equal(0, PlayerPrefs.GetInt("GameOver"));
         Engine.Frame();
         Assert.Equal(1, PlayerPrefs.GetInt("adss_gameover"));
-        Engine.Play(3.1f);
-        Assert.Equal(0, Time.timeScale);
+        AssertFrozenAfterThreeSeconds();
     }
 
     [Fact]

@@ -52,8 +52,8 @@ namespace UnityEngine
         public void SetActive(bool value)
         {
             if (value == active) return;
-            var before = SubtreeBehaviours().Where(b => b.isActiveAndEnabled).ToList();
             bool wasInHierarchy = activeInHierarchy;
+            var before = wasInHierarchy ? SubtreeBehaviours().Where(b => b.isActiveAndEnabled).ToList() : null;
             active = value;
             if (wasInHierarchy && !activeInHierarchy)
             {
