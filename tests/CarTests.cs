@@ -25,6 +25,7 @@ public class ChangeToCarTests : EngineTest
         levels.currentObjectiv = objective.transform;
         car = Car(carName, 10, 0);
         change = CarSwitch(level.transform, player, Car("Traffic0", 50, 0), car, Car("Traffic2", 60, 0), Car("Traffic3", 70, 0));
+        change.left.SetParent(car.transform);
         change.gameObject.SetActive(false);
         change.carIndex = 1;
         change.isActionRound = change.isCar = true;
@@ -77,7 +78,8 @@ public class ChangeToCarTests : EngineTest
         Assert.True(car.GetComponent<RCCCarControllerV2>().engineRunning);
 
         car.GetComponent<Rigidbody>().velocity = new Vector3(0, 0, 4);
-        change.left.position = new Vector3(8, 0, 10);
+        car.transform.position = new Vector3(10, 0, 10);
+        Engine.Frame();
         change.useCar();
         Assert.True(change.cutsceneGetOut.isPlaying);
         Assert.Equal(0, car.GetComponent<RCCCarControllerV2>().speed);
@@ -165,22 +167,23 @@ public class TrafficCarTests : EngineTest
         Engine.Frame();
         Assert.Equal(15, car.GetComponent<NavMeshAgent>().speed);
         Assert.Equal(Time.fixedTime * 360 % 360, ai.Wheels[3].localEulerAngles.x, 1);
-        With<BoxCollider>("Obstacle", null, 0, 6);
-        Engine.Frame();
+        car.GetComponent<NavMeshAgent>().SetDestination(new Vector3(0, 0, 100));
+        var near = With<BoxCollider>("Near", null, 0, 30);
+        Engine.Play(1);
         Assert.True(ai.isActive);
-        var near = With<BoxCollider>("Near", null, 0, 4.5f);
-        Engine.Frame();
+        Engine.Play(1);
         Assert.False(ai.isActive);
+        Assert.InRange(car.transform.position.z, 24.2f, 24.6f);
         Object.Destroy(near.gameObject);
         Assert.True(car.GetComponent<TrafficAI>().isCarActive);
         Assert.Equal(RigidbodyConstraints.FreezePosition, car.GetComponent<Rigidbody>().constraints);
-        Engine.Play(14.9f);
+        Engine.Play(12.9f);
         Assert.False(ai.isActive);
         Engine.Play(0.2f);
         Assert.True(ai.isActive);
         Assert.Equal(RigidbodyConstraints.None, car.GetComponent<Rigidbody>().constraints);
         ai.StopAll();
-        near = With<BoxCollider>("Near", null, 0, 4.5f);
+        near = With<BoxCollider>("Near", null, 0, car.transform.position.z + 4.5f);
         Engine.Frame();
         Object.Destroy(near.gameObject);
         Engine.Play(16);

@@ -1,4 +1,4 @@
-// Stands in for the Unity engine: Transform. A child keeps its own world position when its parent moves.
+// Stands in for the Unity engine: Transform. A child keeps its place relative to its parent, so it moves and turns with it.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -11,17 +11,34 @@ namespace UnityEngine
         internal readonly List<Transform> children = new List<Transform>();
         Transform parentTransform;
 
-        public Vector3 position { get; set; }
-        public Quaternion rotation { get; set; } = Quaternion.identity;
+        /// <summary>Relative to the parent, or to the world when there is none.</summary>
+        Vector3 localPosition;
+        Quaternion localRotation = Quaternion.identity;
+
+        public Vector3 position
+        {
+            get => parentTransform == null ? localPosition : parentTransform.position + parentTransform.rotation * localPosition;
+            set => localPosition = parentTransform == null ? value : parentTransform.rotation.Inverse() * (value - parentTransform.position);
+        }
+        public Quaternion rotation
+        {
+            get => parentTransform == null ? localRotation : parentTransform.rotation * localRotation;
+            set => localRotation = parentTransform == null ? value : parentTransform.rotation.Inverse() * value;
+        }
         public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
-        public Vector3 localEulerAngles { get => eulerAngles; set => eulerAngles = value; }
+        public Vector3 localEulerAngles { get => localRotation.eulerAngles; set => localRotation = Quaternion.Euler(value); }
 
         public Transform parent { get => parentTransform; set => SetParent(value); }
+        /// <summary>Keeps the world position and rotation, as the engine does by default.</summary>
         public void SetParent(Transform newParent)
         {
+            Vector3 p = position;
+            Quaternion r = rotation;
             parentTransform?.children.Remove(this);
             parentTransform = newParent;
             newParent?.children.Add(this);
+            position = p;
+            rotation = r;
         }
         public Transform root => parentTransform == null ? this : parentTransform.root;
         public int childCount => children.Count;
