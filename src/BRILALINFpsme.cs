@@ -25,6 +25,7 @@ using UnityEngine.UI;
 	
 	  	void Update ()
 		{
+			touchCameraControl.Controller();
 		}
 
 		public void ActiveFPS()

@@ -406,7 +406,7 @@ public class Levels : MonoBehaviour {
             {
                 if (!isInCar)
                 {
-                    CarArrow.LookAt(Target[3].position);
+                    Arrow.LookAt(Target[3].position);
 
                 }
                 else
@@ -709,6 +709,7 @@ public class Levels : MonoBehaviour {
                 Target[1].GetComponent<bl_MiniMapItem>().HideItem();
                 Target[3].gameObject.SetActive(true);
                 Target[3].GetComponent<CinemaDirector.Objectives>().Objective = true;
+                currentObjectiv = Target[3];
                 DonotDisbale = true;
                 ObjectiveCompletedText.text = objectMsgs[0];
                 MessageObjectiveComplete.GetComponent<Animator>().SetTrigger("Down");

@@ -210,6 +210,10 @@ public class LevelsTests : EngineTest
         Assert.False(level.Target[1].gameObject.activeSelf);
         Assert.True(targets[3].Objective);
         Engine.Frame();
+        Assert.True(PointsAt(level.Arrow, level.Target[3]));
+        level.TurnToCar();
+        Assert.Same(car.transform, targets[3].player);
+        Engine.Frame();
         Assert.True(PointsAt(level.CarArrow, level.Target[3]));
         level.Objectives();
         AssertCompletedAfter(2.01f);
