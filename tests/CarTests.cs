@@ -79,7 +79,6 @@ public class ChangeToCarTests : EngineTest
 
         car.GetComponent<Rigidbody>().velocity = new Vector3(0, 0, 4);
         car.transform.position = new Vector3(10, 0, 10);
-        Engine.Frame();
         change.useCar();
         Assert.True(change.cutsceneGetOut.isPlaying);
         Assert.Equal(0, car.GetComponent<RCCCarControllerV2>().speed);
