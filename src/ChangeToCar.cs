@@ -122,7 +122,8 @@ public class ChangeToCar : MonoBehaviour
         
         // In action rounds a cutscene plays first, and the state swap is delayed with Invoke. The
         // delays (3 s in, 2.5 s out) have to cover the cutscene, or controls switch mid-animation.
-        if (isActionRound)
+        // Getting out always takes the exit cutscene, in action rounds or not.
+        if (isActionRound || !isCar)
         {
             if (isCar)
             {
@@ -180,7 +181,7 @@ public class ChangeToCar : MonoBehaviour
             currentCar.GetComponent<AddRemoveCarAI>().carstate = AddRemoveCarAI.carState.MANUAL;
             currentCar.GetComponent<RCCCarControllerV2>().enabled = true;
             currentCar.GetComponent<RCCCarControllerV2>().EnableController();
-            isCar = true;
+            isCar = false;
             RefreshAllCrowd(Ganster.transform);
             print("car to chanage");
         }

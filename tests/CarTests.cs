@@ -28,7 +28,7 @@ public class ChangeToCarTests : EngineTest
         change.left.SetParent(car.transform);
         change.gameObject.SetActive(false);
         change.carIndex = 1;
-        change.isActionRound = change.isCar = true;
+        change.isActionRound = true;
         change.distance = 6; change.height = 2; change.heightOffset = 1; change.maxSpeed = 120;
         Obj("Crowd1", change.Crowd, 0, 0, false).AddComponent<PeopleActive>();
         change.isNight = night;
@@ -118,6 +118,21 @@ public class ChangeToCarTests : EngineTest
         Engine.Play(2.55f);
         Assert.Equal(0, car.GetComponent<Rigidbody>().velocity.z);
         Assert.False(change.level.GetComponent<Level3>().isInCar);
+    }
+
+    [Fact]
+    public void OutsideActionRoundsGetsStraightInAndOutThroughTheExitCutscene()
+    {
+        Build();
+        change.isActionRound = false;
+        change.useCar();
+        Assert.False(player.gameObject.activeSelf || change.isCar || change.cutscene.isPlaying);
+        Assert.True(change.uiCar.activeSelf && car.GetComponent<RCCCarControllerV2>().enabled);
+        change.useCar();
+        Assert.True(change.cutsceneGetOut.isPlaying);
+        Engine.Play(2.55f);
+        Assert.True(change.isCar && change.box.activeSelf);
+        Assert.False(change.uiCar.activeSelf || car.GetComponent<RCCCarControllerV2>().enabled);
     }
 
     [Fact]
@@ -235,7 +250,6 @@ public class CutsceneTests : EngineTest
         cut.policeCar.gameObject.SetActive(false);
         cut.policeCarCam.SetActive(false);
         cut.policePursue.SetActive(false);
-        change.isCar = true;
         go.SetActive(true);
         Engine.Frame();
         Assert.True(cut.scene1.gameObject.activeSelf && cut.carDirectionalLight.activeSelf);

@@ -321,7 +321,7 @@ public class LevelsTests : EngineTest
         Assert.Same(player.transform, targets[0].player);
         level.PcControllerGetInCar();
         Assert.False(player.gameObject.activeSelf);
-        Assert.True(change.uiCar.activeSelf && change.CarCameraRig.activeSelf && change.isCar);
+        Assert.True(change.uiCar.activeSelf && change.CarCameraRig.activeSelf && !change.isCar);
         Assert.Equal(AddRemoveCarAI.carState.MANUAL, car.GetComponent<AddRemoveCarAI>().carstate);
         Assert.True(level.isInCar);
 

@@ -138,6 +138,7 @@ static class Scene
         c.level = level;
         c.Ganster = player.gameObject;
         c.car = cars;
+        c.isCar = true;
         c.left = Obj("Left", null, -2, 0).transform;
         c.CarCameraRig = Obj("CarCameraRig", null, 0, 0, false);
         c.CarCameraRig.AddComponent<RCCCarCamera>();
