@@ -178,11 +178,12 @@ public class LevelsTests : EngineTest
     public void Level3BagHandOverAndReturn()
     {
         Build(Levels.LevelState.LEVEL3);
-        level.Objectives();
+        Approach(0);
         Assert.False(level.objective1Briefcase.activeSelf);
         Assert.True(level.playerBriefcase.activeSelf);
         Engine.Play(5.1f);
         Assert.True(level.Target[0].gameObject.activeSelf);
+        Assert.False(targets[0].ObjectiveUI.activeSelf);
         Assert.True(PointsAt(level.Arrow, level.Target[1]));
         level.Objectives();
         Assert.True(level.objective2Briefcase.activeSelf);

@@ -144,6 +144,7 @@ namespace CinemaDirector
                                 // Only the on-foot branch clears Objective; the other branches can
                                 // call levels.Objectives() again on every later key press.
                                 Objective = false;
+                                ObjectiveUI.SetActive(false);
                             }
                         }
                         else if (hit.collider.name == "Car1New")
