@@ -109,7 +109,7 @@ public class MouseLook : MonoBehaviour
 
 
 			// 100 marks that no finger is tracked until a touch begins again.
-			if(Input.GetTouch(i).phase == TouchPhase.Ended ||Input.GetTouch(i).phase == TouchPhase.Canceled  )
+			if((Input.GetTouch(i).phase == TouchPhase.Ended ||Input.GetTouch(i).phase == TouchPhase.Canceled) && Input.GetTouch(i).fingerId == FingerId)
 			    FingerId = 100;
 
 			

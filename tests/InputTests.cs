@@ -86,6 +86,9 @@ public class InputTests : EngineTest
         look.TouchFpsPad();
         look.TouchFpsPad();
         Assert.Equal("3 , 2", look.text.text);
+        Input.SetTouches(Finger(4, TouchPhase.Ended), Finger(3, TouchPhase.Moved));
+        look.TouchFpsPad();
+        Assert.Equal("3 , 3", look.text.text);
         Input.SetTouches(Finger(3, TouchPhase.Ended));
         look.TouchFpsPad();
         Assert.Equal(100, look.FingerId);
