@@ -319,6 +319,7 @@ public class People : MonoBehaviour {
             }
 
             GetComponent<Animator>().SetTrigger(HashIDs[0]);
+            Turn = false;
 
             peopleState = PeopleState.PATROLLING;
 
@@ -340,7 +341,8 @@ public class People : MonoBehaviour {
     {
         yield return new WaitForSeconds(IdleTime);
 
-        peopleState = PeopleState.CHANGE;
+        if (peopleState == PeopleState.IDLE)
+            peopleState = PeopleState.CHANGE;
 
         StopCoroutine(WaitForIdle());
 

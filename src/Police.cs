@@ -210,6 +210,7 @@ public class Police : MonoBehaviour {
                 leftOrRight = true;
             }
             GetComponent<Animator>().SetTrigger(HashIDs[0]);
+            Turn = false;
             enemyState = EnemyState.PATROLLING;
         }
         else if(enemyState == EnemyState.DIE)
@@ -233,7 +234,8 @@ public class Police : MonoBehaviour {
     IEnumerator WaitForIdle()
     {
         yield return new WaitForSeconds(IdleTime);
-        enemyState = EnemyState.CHANGE;
+        if (enemyState == EnemyState.IDLE)
+            enemyState = EnemyState.CHANGE;
         StopCoroutine(WaitForIdle());
 
     }

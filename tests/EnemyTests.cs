@@ -124,8 +124,9 @@ public class PeopleTests : EngineTest
         Assert.True(man.die);
         Assert.False(man.GetComponent<Collider>().enabled);
         var other = Person("Other", player.transform, 40, 0);
-        Engine.Frame();
+        Engine.Play(1.3f);
         other.gameObject.SendMessage("OnCollisionEnter", new Collision(Contact("TrafficHit")));
+        Engine.Play(2);
         Assert.Equal(People.PeopleState.DIE, other.peopleState);
     }
 
@@ -203,7 +204,7 @@ public class PoliceTests : EngineTest
         Assert.Equal(Police.EnemyState.ACTION, p.enemyState);
         Engine.Frame();
         Assert.Equal(4, p.GetComponent<NavMeshAgent>().speed);
-        Engine.Play(1);
+        for (int i = 0; i < 50; i++, Engine.Frame()) Assert.Equal(Police.EnemyState.ACTION, p.enemyState);
         Assert.Equal(1, p.GetComponent<NavMeshAgent>().speed);
         Engine.Play(3.1f);
         Assert.Equal(0, p.GetComponent<NavMeshAgent>().speed);

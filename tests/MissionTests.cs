@@ -467,6 +467,7 @@ public class LevelsTests : EngineTest
     {
         Build(Levels.LevelState.LEVEL1);
         var o = targets[0];
+        Engine.Play(1.6f);
         o.setFoundDestination();
         Assert.Equal(Objectives.PeopleState.ACTION, o.peopleState);
         Engine.Play(9.9f);

@@ -254,8 +254,7 @@ namespace CinemaDirector
             {
                 if (Turn)
                 {
-                    // Turn is never cleared in this class, so once set, every later idle spell
-                    // keeps rotating the character.
+                    // Turn is set TurnTime into each idle spell and cleared again on CHANGE.
                     transform.Rotate(new Vector3(0, Time.deltaTime * directionSpeed));
                 }
 
@@ -297,6 +296,7 @@ namespace CinemaDirector
             }
 
             GetComponent<Animator>().SetTrigger(HashIDs[0]);
+            Turn = false;
 
             peopleState = PeopleState.PATROLLING;
 
@@ -318,13 +318,14 @@ namespace CinemaDirector
 
 
     /// <summary>
-    /// After IdleTime seconds the character moves to CHANGE and walks to the other patrol point.
+    /// After IdleTime seconds a character still idle moves to CHANGE and walks to the other patrol point.
     /// </summary>
     IEnumerator WaitForIdle()
     {
         yield return new WaitForSeconds(IdleTime);
 
-        peopleState = PeopleState.CHANGE;
+        if (peopleState == PeopleState.IDLE)
+            peopleState = PeopleState.CHANGE;
 
         StopCoroutine(WaitForIdle());
 
@@ -383,7 +384,7 @@ namespace CinemaDirector
      public void setFoundDestination()
     {
 
-        // IdleTime is zeroed so a pending idle wait switches to CHANGE at once.
+        // IdleTime is zeroed for later idle spells; a pending idle wait leaves ACTION as it is.
         peopleState = PeopleState.ACTION;
         IdleTime = 0;
         navMeshAgent.SetDestination(foundDestination.position);
