@@ -39,7 +39,7 @@ public class TouchCameraControl
     private Vector2 Window2InputSlide;
 
     public bool MovementAreaTouch;
-    int FingerId;
+    int FingerId = -1;
     public RectTransform panel;
 
 
@@ -98,7 +98,7 @@ public class TouchCameraControl
                     rotationX = Mathf.Clamp(rotationX, minimumX, maximumX);
                     // Each Moved event closes 10% of the gap to the target, so the turn eases in
                     // rather than snapping.
-                    FPS.rotation = Quaternion.Slerp(FPS.rotation, Quaternion.Euler((FPS.rotation.x - rotationY), (FPS.rotation.y + rotationX), 0), 0.1f);
+                    FPS.rotation = Quaternion.Slerp(FPS.rotation, Quaternion.Euler(-rotationY, rotationX, 0), 0.1f);
                 }
             }
             else if (Input.GetTouch(i).phase == TouchPhase.Stationary)
@@ -128,6 +128,6 @@ public class TouchCameraControl
     /// </summary>
     public void CompleteRotation()
     {
-        FPS.rotation = Quaternion.Slerp(FPS.rotation, Quaternion.Euler((FPS.rotation.x - rotationY), (FPS.rotation.y + rotationX), 0), 0.1f);
+        FPS.rotation = Quaternion.Slerp(FPS.rotation, Quaternion.Euler(-rotationY, rotationX, 0), 0.1f);
     }
 }

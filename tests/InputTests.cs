@@ -107,6 +107,9 @@ public class InputTests : EngineTest
         Engine.Frame();
         Assert.Equal(3, control.DPI);
         fps.ActiveFPS();
+        Input.SetTouches(Finger(0, TouchPhase.Moved, 400, 0));
+        Engine.Frame();
+        Assert.Equal(0, control.rotationX);
         Input.SetTouches(Finger(1, TouchPhase.Began, 20, 0));
         Engine.Frame();
         Assert.False(control.MovementAreaTouch);
@@ -131,6 +134,10 @@ public class InputTests : EngineTest
         player.transform.eulerAngles = new Vector3(0, 30, 0);
         fps.SetFpsY();
         Assert.Equal(30, control.rotationX, 2);
+        fps.ActiveFPS();
+        Input.SetTouches(Finger(1, TouchPhase.Moved));
+        Engine.Play(2);
+        Assert.Equal(30, control.FPS.eulerAngles.y, 1);
     }
 
     [Fact]
