@@ -232,9 +232,13 @@ public class Level2 : MonoBehaviour
             messageObjectiveComplete.GetComponent<Animator>().SetTrigger("Down");
             StartCoroutine(MessageObjectiveCompleteUp(Target[1]));
 
-            // Target[2] is handed the on-foot objective UI even when the player is in the car;
-            // TurnToCar switches it again on the next toggle.
-            currentObjectiv.GetComponent<People>().ObjectiveUI = UIobjective.gameObject;
+            // Target[2] gets the objective UI and the body of the way the player travels now, as
+            // TurnToCar would set them; TurnToCar switches them again on the next toggle.
+            currentObjectiv.GetComponent<People>().ObjectiveUI = isInCar ? RCCobjective.gameObject : UIobjective.gameObject;
+            if (isInCar)
+            {
+                currentObjectiv.GetComponent<People>().player = car;
+            }
 
             // In the level-five variant the mission ends at this step, and Target[2] is never used
             // as a goal.

@@ -124,6 +124,7 @@ public class LevelScriptTests : EngineTest
         Assert.True(level.partner1.activeSelf && level.NeerToCar.activeSelf);
         Assert.False(level.partner1.GetComponent<Partner>().rob || level.policeSiren.activeSelf);
         Assert.True(targets[2].Objective);
+        Assert.Same(level.UIobjective.gameObject, targets[2].ObjectiveUI);
         Engine.Frame();
         Assert.True(PointsAt(level.Arrow, level.Target[3]));
         level.Objectives();
@@ -132,13 +133,15 @@ public class LevelScriptTests : EngineTest
     }
 
     [Fact]
-    public void Level2AsLevelFiveCompletesWhenThePoliceAreCleared()
+    public void Level2AsLevelFiveCompletesWhenThePoliceAreClearedAndTheNextTargetFollowsTheCar()
     {
         var level = Build<Level2>();
-        level.isLevelFive = true;
+        level.isLevelFive = level.isInCar = true;
         level.levelObjectivs = Level2.LevelObjectivs.OBJECTIVE2;
         level.Objectives();
         Assert.Equal(1, PlayerPrefs.GetInt("LevelClear"));
+        Assert.Same(level.RCCobjective.gameObject, targets[2].ObjectiveUI);
+        Assert.Same(car.transform, targets[2].player);
     }
 
     [Fact]
