@@ -932,8 +932,9 @@ public class Levels : MonoBehaviour {
 
     IEnumerator DisableTimeScale()
     {
-        yield return new WaitForSeconds(DisableTime);
-        Time.timeScale = 0;
+        yield return new WaitForSecondsRealtime(DisableTime);
+        if (isPause)
+            Time.timeScale = 0;
         StopCoroutine(DisableTimeScale());
     }
 

@@ -239,6 +239,7 @@ public class LevelsTests : EngineTest
     public void EscapePausesAndResumesWithFlagsOnTheFirstPauseOnly()
     {
         Build(Levels.LevelState.LEVEL1, pc: true);
+        level.DisableTime = 2;
         var orbit = level.mainAudioSourcePlayer.GetComponent<MouseOrbitImproved>();
         orbit.slide.value = 0.7f;
         Input.SetKeyDown(KeyCode.Escape);
@@ -253,9 +254,10 @@ public class LevelsTests : EngineTest
         Engine.Play(1);
         Input.SetKeyDown(KeyCode.Escape);
         Engine.Frame();
-        Assert.Equal(1, Time.timeScale);
         Assert.False(level.isPause || player.isPause);
         Assert.True(level.UI.activeSelf && player.GetComponent<MouseLook>().enabled);
+        Engine.Play(2);
+        Assert.Equal(1, Time.timeScale);
         Assert.False(level.RCCCanvas.activeSelf);
         Assert.True(Trigger(level.pauseMenu, "PauseBack"));
         PlayerPrefs.DeleteAll();

@@ -45,11 +45,12 @@ namespace UnityEngine
         internal readonly IEnumerator routine;
         internal bool done;
         int resumeFrame;
-        float resumeTime;
+        float resumeTime, resumeRealTime;
 
         internal Coroutine(MonoBehaviour owner, IEnumerator routine) { this.owner = owner; this.routine = routine; }
 
-        internal bool Due => !done && Engine.frameCount >= resumeFrame && Time.time >= resumeTime - Engine.Epsilon;
+        internal bool Due => !done && Engine.frameCount >= resumeFrame && Time.time >= resumeTime - Engine.Epsilon
+            && Time.realTime >= resumeRealTime - Engine.Epsilon;
 
         internal void Step()
         {
@@ -57,6 +58,7 @@ namespace UnityEngine
             if (!routine.MoveNext()) { done = true; return; }
             resumeFrame = Engine.frameCount + 1;
             resumeTime = routine.Current is WaitForSeconds w ? Time.time + w.seconds : 0;
+            resumeRealTime = routine.Current is WaitForSecondsRealtime r ? Time.realTime + r.seconds : 0;
         }
     }
 
@@ -64,6 +66,13 @@ namespace UnityEngine
     {
         internal readonly float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
+    }
+
+    /// <summary>A wait in real time, which goes on while timeScale is 0.</summary>
+    public sealed class WaitForSecondsRealtime
+    {
+        internal readonly float seconds;
+        public WaitForSecondsRealtime(float seconds) { this.seconds = seconds; }
     }
 
     /// <summary>The host's part of the engine: plays frames and starts a test from a clean engine.</summary>

@@ -4,13 +4,14 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    /// <summary>All figures are scaled by timeScale; fixedTime moves with each frame's FixedUpdate.</summary>
+    /// <summary>All figures but realTime are scaled by timeScale; fixedTime moves with each frame's FixedUpdate.</summary>
     public static class Time
     {
         public static float deltaTime { get; private set; }
         public static float smoothDeltaTime { get; private set; }
         public static float fixedTime { get; private set; }
         internal static float time { get; private set; }
+        internal static float realTime { get; private set; }
         public static float timeScale { get; set; } = 1;
 
         internal static void Advance(float realSeconds)
@@ -18,10 +19,11 @@ namespace UnityEngine
             deltaTime = realSeconds * timeScale;
             smoothDeltaTime = deltaTime;
             time += deltaTime;
+            realTime += realSeconds;
             fixedTime += deltaTime;
         }
 
-        internal static void Reset() { deltaTime = smoothDeltaTime = fixedTime = time = 0; timeScale = 1; }
+        internal static void Reset() { deltaTime = smoothDeltaTime = fixedTime = time = realTime = 0; timeScale = 1; }
     }
 
     public enum KeyCode { R = 114, CapsLock = 301, Escape = 27 }
