@@ -30,6 +30,7 @@ public class AddRemoveCarAI : MonoBehaviour {
     public Transform insideCar;
 
     public float trafficJamTime;
+    Coroutine checkAfterBreak;
     #endregion
 
     #region unity functions
@@ -40,7 +41,7 @@ public class AddRemoveCarAI : MonoBehaviour {
         // Overrides the inspector value so the first resume comes after 1 s; CheckAfterBreak then
         // sets later cycles to 15 s.
         CheckAfterBreakDelay = 1;
-        StartCoroutine(CheckAfterBreak());
+        checkAfterBreak = StartCoroutine(CheckAfterBreak());
     }
 	
 	void Update ()
@@ -114,12 +115,13 @@ public class AddRemoveCarAI : MonoBehaviour {
 
     public void CalFromPlayer()
     {
-        // Starts another CheckAfterBreak loop alongside any that is already running.
+        // Restarts the CheckAfterBreak loop, so the car waits a whole delay from this stop.
         isActive = false;
         nav.speed = 0;
 
         GetComponent<TrafficAI>().isCarActive = true;
-        StartCoroutine(CheckAfterBreak());
+        StopCoroutine(checkAfterBreak);
+        checkAfterBreak = StartCoroutine(CheckAfterBreak());
     }
     #endregion
 
@@ -141,7 +143,7 @@ public class AddRemoveCarAI : MonoBehaviour {
         transform.GetChild(0).GetChild(0).GetChild(1).gameObject.SetActive(true);
         nav.enabled = true;
         GetComponent<Rigidbody>().constraints = RigidbodyConstraints.None;
-        StartCoroutine(CheckAfterBreak());
+        checkAfterBreak = StartCoroutine(CheckAfterBreak());
         
     }
     #endregion

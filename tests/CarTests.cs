@@ -205,7 +205,7 @@ public class TrafficCarTests : EngineTest
     }
 
     [Fact]
-    public void PlayerContactBrakesHidesTheRayAndACallStopsUntilTheNextCheck()
+    public void PlayerContactBrakesHidesTheRayAndACallStopsForAWholeDelay()
     {
         var car = Car("Traffic", 0, 0);
         var ai = car.GetComponent<AddRemoveCarAI>();
@@ -219,7 +219,9 @@ public class TrafficCarTests : EngineTest
         Assert.False(ai.raycastPoint.gameObject.activeSelf);
         ai.CalFromPlayer();
         Assert.False(ai.isActive);
-        Engine.Play(14);
+        Engine.Play(14.9f);
+        Assert.False(ai.isActive);
+        Engine.Play(0.2f);
         Assert.True(ai.isActive);
         ai.StartCoroutine(ai.RefreshAI());
         Assert.Equal(AddRemoveCarAI.carState.MANUAL, ai.carstate);

@@ -28,6 +28,11 @@ namespace UnityEngine
             foreach (var c in Engine.coroutines.Where(c => c.routine == routine)) c.done = true;
         }
 
+        public void StopCoroutine(Coroutine routine)
+        {
+            if (routine != null) routine.done = true;
+        }
+
         public void StopAllCoroutines()
         {
             foreach (var c in Engine.coroutines.Where(c => c.owner == this)) c.done = true;
