@@ -4,10 +4,10 @@ public class CheckCarSide : MonoBehaviour
 {
 
     /// <summary>
-    /// True after any collider enters and false after any one leaves, so one of two overlapping
-    /// colliders leaving clears it.
+    /// True while any collider is inside the trigger.
     /// </summary>
     public bool Black;
+    int inside;
 	// Use this for initialization
 	void Start ()
     {
@@ -16,10 +16,12 @@ public class CheckCarSide : MonoBehaviour
 	
     void OnTriggerEnter(Collider other)
     {
+        inside++;
         Black = true;
     }
     void OnTriggerExit(Collider other)
     {
-        Black = false;
+        inside--;
+        Black = inside > 0;
     }
 }

@@ -16,7 +16,7 @@ public class Crosshair
     {
         // Aims from the screen centre, so a hit counts only on what lies under the crosshair.
         Ray ray = Camera.main.ScreenPointToRay(new Vector3(Screen.width / 2, Screen.height / 2, 0));
-        Debug.DrawLine(Camera.main.transform.position, Camera.main.transform.forward, Color.green);
+        Debug.DrawRay(Camera.main.transform.position, Camera.main.transform.forward, Color.green);
         RaycastHit hit;
 
         if (Physics.Raycast(ray, out hit))

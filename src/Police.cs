@@ -43,6 +43,7 @@ public class Police : MonoBehaviour {
     public bool isInAction;
     public int aimIndex;
     public bool nextTrigger;
+    Coroutine shooting;
     void Start () {
         navMeshAgent = GetComponent<NavMeshAgent>();
         path = new NavMeshPath();
@@ -66,7 +67,7 @@ public class Police : MonoBehaviour {
             enemyState = EnemyState.ACTION;
             navMeshAgent.SetDestination(player.position);
             GetComponent<Animator>().SetBool(HashIDs[7], true);
-            StartCoroutine(GetShoot());
+            shooting = StartCoroutine(GetShoot());
         }
         
     }
@@ -121,7 +122,7 @@ public class Police : MonoBehaviour {
                 enemyState = EnemyState.ACTION;
                 navMeshAgent.SetDestination(player.position);
                 GetComponent<Animator>().SetBool(HashIDs[7], true);
-                StartCoroutine(GetShoot());
+                shooting = StartCoroutine(GetShoot());
             }
             if (!navMeshAgent.pathPending && navMeshAgent.remainingDistance <= navMeshAgent.stoppingDistance)
             {
@@ -143,7 +144,7 @@ public class Police : MonoBehaviour {
                 enemyState = EnemyState.ACTION;
                 navMeshAgent.SetDestination(player.position);
                 GetComponent<Animator>().SetBool(HashIDs[7], true);
-                StartCoroutine(GetShoot());
+                shooting = StartCoroutine(GetShoot());
             }
             if (Turn)
                 transform.Rotate(new Vector3(0,directionSpeed*Time.deltaTime,0));
@@ -225,7 +226,7 @@ public class Police : MonoBehaviour {
                 dioSoundOnce = true;
             }
             
-            StopCoroutine(GetShoot());
+            StopCoroutine(shooting);
             GetComponent<NavMeshAgent>().speed = 0;
             GetComponent<Animator>().SetTrigger(HashIDs[6]);
             StartCoroutine(RemoveMe());
@@ -269,8 +270,8 @@ public class Police : MonoBehaviour {
             }
 
         }
-        // Restarts itself, so shooting goes on in a loop for the life of the object.
-        StartCoroutine(GetShoot());
+        // Restarts itself, so shooting goes on in a loop until death stops it.
+        shooting = StartCoroutine(GetShoot());
     }
     IEnumerator EnemyGunSpark()
     {

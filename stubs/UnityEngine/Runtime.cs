@@ -78,7 +78,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) => Console.WriteLine(message);
-        public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
         public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
     }
 
