@@ -254,6 +254,7 @@ public class LevelsTests : EngineTest
         Engine.Play(1);
         Input.SetKeyDown(KeyCode.Escape);
         Engine.Frame();
+        Assert.Equal(1, Time.timeScale);
         Assert.False(level.isPause || player.isPause);
         Assert.True(level.UI.activeSelf && player.GetComponent<MouseLook>().enabled);
         Engine.Play(2);
