@@ -167,7 +167,7 @@ public class People : MonoBehaviour {
                     }
                     else
                     {
-                        StartCoroutine(onTrun());
+                        StartCoroutine(onTurn());
                         StartCoroutine(WaitForIdle());
                         peopleState = PeopleState.IDLE;
 
@@ -348,13 +348,13 @@ public class People : MonoBehaviour {
 
     }
 
-    IEnumerator onTrun()
+    IEnumerator onTurn()
     {
         yield return new WaitForSeconds(TurnTime);
 
         Turn = true;
 
-        StopCoroutine(onTrun());
+        StopCoroutine(onTurn());
     }
 
     IEnumerator RemoveMe()

@@ -130,7 +130,7 @@ public class Police : MonoBehaviour {
                 // idle timers once, because the state leaves PATROLLING here.
                 if (!navMeshAgent.hasPath || navMeshAgent.velocity.sqrMagnitude == 0f)
                 {
-                    StartCoroutine(onTrun());
+                    StartCoroutine(onTurn());
                     StartCoroutine(WaitForIdle());
                     enemyState = EnemyState.IDLE;
                     GetComponent<Animator>().SetTrigger(HashIDs[2]);
@@ -240,11 +240,11 @@ public class Police : MonoBehaviour {
         StopCoroutine(WaitForIdle());
 
     }
-    IEnumerator onTrun()
+    IEnumerator onTurn()
     {
         yield return new WaitForSeconds(TurnTime);
         Turn = true;
-        StopCoroutine(onTrun());
+        StopCoroutine(onTurn());
 
     }
     IEnumerator RemoveMe()

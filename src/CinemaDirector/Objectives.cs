@@ -241,7 +241,7 @@ namespace CinemaDirector
                         {
                             // Both coroutines start once, on the frame the state leaves
                             // PATROLLING, so neither is started again while IDLE lasts.
-                            StartCoroutine(onTrun());
+                            StartCoroutine(onTurn());
                             StartCoroutine(WaitForIdle());
                             peopleState = PeopleState.IDLE;
 
@@ -331,13 +331,13 @@ namespace CinemaDirector
 
     }
 
-    IEnumerator onTrun()
+    IEnumerator onTurn()
     {
         yield return new WaitForSeconds(TurnTime);
 
         Turn = true;
 
-        StopCoroutine(onTrun());
+        StopCoroutine(onTurn());
     }
 
     IEnumerator RemoveMe()
