@@ -91,7 +91,7 @@ public class Levels : MonoBehaviour {
     public GameObject objective1Briefcase;
     public GameObject objective2Briefcase;
     public GameObject playerBriefcase;
-    bool DonotDisbale;
+    bool doNotDisable;
     bool isAgainObjective;
 
     public GameObject kidnapCutScene;
@@ -145,7 +145,7 @@ public class Levels : MonoBehaviour {
         playerS = player.GetComponent<Player>();
         changeToCarS = changeToCar.GetComponent<ChangeToCar>();
 
-        StartCoroutine(HideObjectsAtSarte());
+        StartCoroutine(HideObjectsAtStart());
         isPCControllers = player.GetComponent<Player>().isPCControllers;
         if (isPCControllers)
         {
@@ -628,10 +628,10 @@ public class Levels : MonoBehaviour {
                 currentObjectiv = Target[1];
                 ObjectiveCompletedText.text = objectMsgs[0];
                 MessageObjectiveComplete.GetComponent<Animator>().SetTrigger("Down");
-                // DonotDisbale is set before the coroutine starts, so Target[0] stays active when
+                // doNotDisable is set before the coroutine starts, so Target[0] stays active when
                 // the banner goes up. Nothing in this class clears the flag, so every later
                 // MessageObjectiveCompleteUp in this scene also leaves its target active.
-                DonotDisbale = true;
+                doNotDisable = true;
                 StartCoroutine(MessageObjectiveCompleteUp(Target[0]));
                 objective1Briefcase.SetActive(false);
                 playerBriefcase.SetActive(true);
@@ -656,7 +656,7 @@ public class Levels : MonoBehaviour {
                 currentObjectiv = Target[2];
                 MessageObjectiveComplete.GetComponent<Animator>().SetTrigger("Down");
                 ObjectiveCompletedText.text = objectMsgs[1];
-                DonotDisbale = true;
+                doNotDisable = true;
                 StartCoroutine(MessageObjectiveCompleteUp(Target[1]));
                 objective2Briefcase.SetActive(true);
                 playerBriefcase.SetActive(false);
@@ -693,7 +693,7 @@ public class Levels : MonoBehaviour {
                 // The objective's own animation coroutine is run by this component. Its lifetime
                 // is tied to this object, not to Target[1].
                 StartCoroutine(Target[1].GetComponent<CinemaDirector.Objectives>().ObjectiveAnimation());
-                DonotDisbale = true;
+                doNotDisable = true;
                 StartCoroutine(MessageObjectiveCompleteUp(Target[1]));
             }
             else if (levelObjectivsState == Levels.LevelObjectivsState.OBJECTIVE2)
@@ -710,7 +710,7 @@ public class Levels : MonoBehaviour {
                 Target[3].gameObject.SetActive(true);
                 Target[3].GetComponent<CinemaDirector.Objectives>().Objective = true;
                 currentObjectiv = Target[3];
-                DonotDisbale = true;
+                doNotDisable = true;
                 ObjectiveCompletedText.text = objectMsgs[0];
                 MessageObjectiveComplete.GetComponent<Animator>().SetTrigger("Down");
                 StartCoroutine(MessageObjectiveCompleteUp(Target[1]));
@@ -770,14 +770,14 @@ public class Levels : MonoBehaviour {
 
     /// <summary>
     /// After 5 s of scaled time, this raises the banner, mutes the target's AudioSource, and hides
-    /// the target unless DonotDisbale is set. trans must be non-null and have an AudioSource.
+    /// the target unless doNotDisable is set. trans must be non-null and have an AudioSource.
     /// </summary>
     IEnumerator MessageObjectiveCompleteUp(Transform trans)
     {
         yield return new WaitForSeconds(5);
         MessageObjectiveComplete.GetComponent<Animator>().SetTrigger("Up");
         trans.GetComponent<AudioSource>().enabled = false;
-        if (!DonotDisbale)
+        if (!doNotDisable)
         {
             trans.gameObject.SetActive(false);
         }
@@ -1141,7 +1141,7 @@ public class Levels : MonoBehaviour {
     /// <summary>
     /// The car canvas is hidden 0.1 s after start instead of in Start itself.
     /// </summary>
-    IEnumerator HideObjectsAtSarte()
+    IEnumerator HideObjectsAtStart()
     {
         yield return new WaitForSeconds(0.1f);
         RCCCanvas.SetActive(false);
