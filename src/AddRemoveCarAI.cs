@@ -97,7 +97,7 @@ public class AddRemoveCarAI : MonoBehaviour {
         yield return null;
         carstate = carState.AI;
     }
-    IEnumerator refreshEngin()
+    IEnumerator refreshEngine()
     {
         yield return new WaitForSeconds(1);
         GetComponent<RCCCarControllerV2>().EnableController();

@@ -261,7 +261,7 @@ public class ChangeToCar : MonoBehaviour
         }
     }
 
-    IEnumerator startEngin()
+    IEnumerator startEngine()
     {
         // Runs one second after EnableController, before the engine is refreshed and started.
         yield return new WaitForSeconds(1);
@@ -349,7 +349,7 @@ public class ChangeToCar : MonoBehaviour
 
         Ganster.GetComponent<Player>().playerState = Player.PlayerState.IDLE;
         currentCar.GetComponent<RCCCarControllerV2>().EnableController();
-        StartCoroutine(startEngin());
+        StartCoroutine(startEngine());
         RefreshAllCars();
         RefreshAllCrowd(CarCameraRig.transform);
         if (isNight)

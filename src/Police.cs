@@ -37,7 +37,7 @@ public class Police : MonoBehaviour {
     public bool die;
     public bool iAmLast;
     public Text txt;
-    bool dioSoundOnce;
+    bool dieSoundOnce;
     public Transform levelObjectives;
     public bool isAnythingBewteen;
     public bool isInAction;
@@ -218,12 +218,12 @@ public class Police : MonoBehaviour {
         {
             // The sound and the activation of the next officer happen only once, but this branch
             // runs every frame until destruction, starting a new RemoveMe each time.
-            if (!dioSoundOnce)
+            if (!dieSoundOnce)
             {
                 audioSource.GetComponent<AudioSource>().PlayOneShot(dieSound, 1);
                 // PoliceGenerator must be on the root transform or this throws.
                 transform.root.GetComponent<PoliceGenerator>().activePolice();
-                dioSoundOnce = true;
+                dieSoundOnce = true;
             }
             
             StopCoroutine(shooting);

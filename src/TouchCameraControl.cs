@@ -36,7 +36,7 @@ public class TouchCameraControl
     public float originalRotationY;
     public float originalRotationX;
     private float preTouchPoseY;
-    private Vector2 Window2InputSlide;
+    private Vector2 inputSlide;
 
     public bool MovementAreaTouch;
     int FingerId = -1;
@@ -75,9 +75,9 @@ public class TouchCameraControl
                     // sensitivity*Sensitivity*0.01/DPI. With the defaults and DPI 300 that factor
                     // is 0.00075, so a 20 px move at 0.016 s gives 0.00024, halved by RotateCoef.
                     // DPI must not be zero.
-                    Window2InputSlide = Input.GetTouch(i).deltaPosition * Time.smoothDeltaTime;
-                    float Xslide = Window2InputSlide.x * ((sensitivityX*Sensitivity*0.01f) / DPI);
-                    float Yslide = Window2InputSlide.y * ((sensitivityY*Sensitivity*0.01f) / DPI);
+                    inputSlide = Input.GetTouch(i).deltaPosition * Time.smoothDeltaTime;
+                    float Xslide = inputSlide.x * ((sensitivityX*Sensitivity*0.01f) / DPI);
+                    float Yslide = inputSlide.y * ((sensitivityY*Sensitivity*0.01f) / DPI);
                     rotationY += Yslide * RotateCoef;
                     rotationX += Xslide * RotateCoef;
                     // By default pitch stays within ±60 and yaw within ±360.
@@ -89,9 +89,9 @@ public class TouchCameraControl
             {
                 if (FingerId == Input.GetTouch(i).fingerId)
                 {
-                    Window2InputSlide = Input.GetTouch(i).deltaPosition * Time.smoothDeltaTime;
-                    float Xslide = Window2InputSlide.x * ((sensitivityX*Sensitivity*0.01f) / DPI);
-                    float Yslide = Window2InputSlide.y * ((sensitivityY*Sensitivity*0.01f) / DPI);
+                    inputSlide = Input.GetTouch(i).deltaPosition * Time.smoothDeltaTime;
+                    float Xslide = inputSlide.x * ((sensitivityX*Sensitivity*0.01f) / DPI);
+                    float Yslide = inputSlide.y * ((sensitivityY*Sensitivity*0.01f) / DPI);
                     rotationY += Yslide * RotateCoef;
                     rotationX += Xslide * RotateCoef;
                     rotationY = Mathf.Clamp(rotationY, minimumY, maximumY);
@@ -106,14 +106,14 @@ public class TouchCameraControl
                 if (FingerId == Input.GetTouch(i).fingerId)
                 {
                     // Holding still stops the slide but keeps the finger captured.
-                    Window2InputSlide = Vector2.zero;
+                    inputSlide = Vector2.zero;
                 }
             }
             else if (Input.GetTouch(i).phase == TouchPhase.Ended || Input.GetTouch(i).phase == TouchPhase.Canceled)
             {
                 if (FingerId == Input.GetTouch(i).fingerId)
                 {
-                    Window2InputSlide = Vector2.zero;
+                    inputSlide = Vector2.zero;
                     // -1 releases the capture, since no real touch uses that id.
                     FingerId = -1;
                 }
