@@ -48,7 +48,6 @@ public class ChangeToCar : MonoBehaviour
     public bool isPartnersWithHim;
     public bool isLevelIncluded;
 
-    private Vector3 temp;
      #endregion
 
     #region private variables
@@ -192,8 +191,7 @@ public class ChangeToCar : MonoBehaviour
     /// </summary>
     public Vector3 chackSides()
     {
-            temp = left.position;
-        return temp;
+        return left.position;
     }
 
     public void ResetCarPose()

@@ -94,9 +94,7 @@ public class MouseLook : MonoBehaviour
 			if(Input.GetTouch(i).phase == TouchPhase.Moved)
 			{
 				
-					int _currentFingerID= Input.GetTouch(i).fingerId;
-
-					if(FingerId ==_currentFingerID)
+					if(FingerId == Input.GetTouch(i).fingerId)
 					{
 						// Counts the Moved frames of the tracked finger only.
 						counter++;
