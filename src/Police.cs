@@ -90,13 +90,13 @@ public class Police : MonoBehaviour {
            
            
 
-            RaycastHit hit1;
+            RaycastHit forwardHit;
             // This forward ray has no length limit; isAnythingBewteen keeps its last value on a
             // frame where the ray hits nothing.
-            if (Physics.Raycast(transform.position, transform.TransformDirection(Vector3.forward ), out hit1, Mathf.Infinity))
+            if (Physics.Raycast(transform.position, transform.TransformDirection(Vector3.forward ), out forwardHit, Mathf.Infinity))
             {
-                Debug.DrawRay(transform.position, transform.TransformDirection(Vector3.forward) * hit1.distance, Color.yellow);
-                if (hit1.collider.tag == "Obstacle")
+                Debug.DrawRay(transform.position, transform.TransformDirection(Vector3.forward) * forwardHit.distance, Color.yellow);
+                if (forwardHit.collider.tag == "Obstacle")
                 {
                     isAnythingBewteen = true;
                 }
