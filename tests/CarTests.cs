@@ -1,4 +1,4 @@
-// Jobs 13 to 20: ChangeToCar, AddRemoveCarAI, CutScene1, CutScene2, Block, CheckCarSide, PeopleActive, OnInvisible.
+// Tests of ChangeToCar, AddRemoveCarAI, CutScene1, CutScene2, Block, CheckCarSide, PeopleActive, OnInvisible.
 using System.Linq;
 using CinemaDirector;
 using UnityEngine;

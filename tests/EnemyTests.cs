@@ -1,4 +1,4 @@
-// Jobs 7 to 12: People, Police, PoliceGenerator, FpsWeapons with Crosshair, Crosshair1 and the sight check.
+// Tests of People, Police, PoliceGenerator, FpsWeapons with Crosshair, Crosshair1 and the sight check.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;

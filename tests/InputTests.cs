@@ -1,4 +1,4 @@
-// Jobs 21 to 30: joystick, scrollbar, mouse and touch look, PlayerFps, DragExample, MSPme, image effect, track groups.
+// Tests of the joystick, scrollbar, mouse and touch look, PlayerFps, DragExample, MSPme, image effect, track groups.
 using System.Collections.Generic;
 using CinemaDirector;
 using UnityEngine;

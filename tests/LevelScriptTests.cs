@@ -1,4 +1,4 @@
-// Job 5: the older per-level controllers Level1..Level5 with People targets.
+// Tests of the older per-level controllers Level1..Level5 with People targets.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;

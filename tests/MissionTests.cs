@@ -1,4 +1,4 @@
-// Jobs 1 to 6: the Levels mission controller, the older Level1..Level5 controllers and the mission target.
+// Tests of the Levels mission controller, the older Level1..Level5 controllers and the mission target.
 using System.Linq;
 using CinemaDirector;
 using UnityEngine;
